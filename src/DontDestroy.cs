@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour
+{	
+	void Awake() {    
+		DontDestroyOnLoad(gameObject);
+	}
+}

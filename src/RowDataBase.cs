@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// 各Grid用の基礎データ
+/// </summary>
+public class RowDataBase{}
