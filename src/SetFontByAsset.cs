@@ -10,7 +10,7 @@ public class SetFontByAsset : MonoBehaviour
 		DEFAULT,
 	}
 
-	public void OnEnblae()
+	public void OnEnable()
 	{
 		Destroy(this);
 	}

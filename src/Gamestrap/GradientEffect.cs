@@ -91,7 +91,7 @@ namespace Gamestrap
 
 					// Blends with the existing colour. For example, with bottomY 0 and height 20,
 					// a vertex at y 5 lerps at 0.25.
-					vertex.color = vertex.color * Color.Lerp(this.top, this.bottom , ((vertex.position.y - bottomY) / uiElementHeight));
+					vertex.color = vertex.color * Color.Lerp(this.bottom, this.top , ((vertex.position.y - bottomY) / uiElementHeight));
 
 					vertexList[i] = vertex;
 				}
