@@ -8,6 +8,10 @@ public class DDD2DataTest : MonoBehaviour {
 
 	string cards = string.Empty;
 
+	void Start() {
+		IDCheck();
+	}
+
 	/// <summary>
 	/// Warns on IDs repeated anywhere across all master tables, not just within one; the first use
 	/// is kept without a warning.

@@ -172,12 +172,12 @@ public class UserData : Singleton<UserData>
 
     public bool CheckCardSaveMD5()
     {
-        return true;
+        return BasicData.CardListMd5 == StringHelper.Md5Sum( CardData.StoredJson() + CHILD_DATA_MD5_SALT );
     }
 
     public bool CheckDeckSaveMD5()
     {
-        return true;
+        return BasicData.DeckListMd5 == StringHelper.Md5Sum( DeckData.StoredJson() + CHILD_DATA_MD5_SALT );
     }
     /// <summary>
     /// とりあえずセーブを削除する処理（デバッグ用）
@@ -1115,6 +1115,14 @@ public class UserData : Singleton<UserData>
 	#region Craft
 	public void ResetCraftCardList()
 	{
+		DateTime thisdate = GameData.RealTime.AddHours(DAY_CHANGE_CHECK_HOUR).Date;
+		System.Random rand = new System.Random(thisdate.Year*365 + thisdate.Month*31 + thisdate.Day);
+		List<CardMaster> list = Masters.GetAll<CardMaster>().OrderBy((CardMaster m) => { return rand.Next(); }).ToList();
+		BasicData.CraftList = new List<string>();
+		for (int rarity = 1; rarity <= 4; rarity++)
+		{
+			AddCraftCardsSet(list, rarity, CRAFT_LIST_MAX * (5 - rarity) / 10);
+		}
 	}
 	public void AddCraftCard(string id)
 	{
@@ -1298,6 +1306,11 @@ public class UserData : Singleton<UserData>
 		}
 	}
 	
+	public static class TUTORIAL_TYPES
+	{
+		public const int S08_STAGE = 8;
+	}
+
 	public void CloseTutorial()
 	{
 		DescPanel.CloseAllTutorial();

@@ -44,6 +44,7 @@ public class Server
 		}
 		listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+		listener.Prefixes.Add("http://localhost:" + Port + "/");
 		listener.Start();
 		thread = new Thread(Loop) { IsBackground = true };
 		thread.Start();

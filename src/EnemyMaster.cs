@@ -1,0 +1,4 @@
+public class EnemyMaster : MasterBase
+{
+	public string DispName;
+}
