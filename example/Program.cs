@@ -112,6 +112,7 @@ public static class Program
 	static object Convert(string s, Type t)
 	{
 		if (t.IsEnum) return Enum.Parse(t, s);
+		if (typeof(MasterBase).IsAssignableFrom(t)) return Masters.Instance.AllMasterList[t.Name].First(m => m.ID == s);
 		return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 

@@ -53,6 +53,7 @@ public class BonusCodeManager : MonoBehaviour {
 						delegate(bool xErrFlag, string xResultJson) {
 						// 失敗した場合
 						if (!xErrFlag) {
+							LoadingPanel.Close();
 							DialogPanel.OpenDialog(LangManager.GetString("TEXT_BONUSCODE_ERROR"));
 							return;
 						}

@@ -64,9 +64,9 @@ public class ClosingCard : MonoBehaviour
 
 				UserData.Instance.ApplyTempCurrency();
 				MainHeaderManager.ReloadData();
+				TargetCard.ThisCard.Sold = true;
 				GameObject.FindObjectOfType<CardList>().SetNum();
 
-				TargetCard.ThisCard.Sold = true;
 				TargetCard.SetEnable(false);
 				gameObject.SetActive(false);
 			}

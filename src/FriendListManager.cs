@@ -67,5 +67,6 @@ public class FriendListManager : Singleton<FriendListManager> {
 	}
 
 	public void ShareID(){
+		GeneralSharingiOSBridge._SocialSharingGeneralShareIOS(UserData.Instance.BasicData.LoginID, LangManager.GetString("WORD_OK"));
 	}
 }

@@ -1,5 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
 /// <summary>
-/// A card row.
+/// A card row: a draft pick, or a card of the player's that opens its detail.
 /// </summary>
 public class SelectionCard : GridRowBase
 {
@@ -17,5 +20,54 @@ public class SelectionCard : GridRowBase
 		GEM,
 	}
 
+	public Text LblName;
+	public RawImage CardImage;
+
 	public StoredCardData ThisCard;
+	public CARD_TYPE ThisType;
+	/// <summary>
+	/// The card detail panel, handed on by the CardList.
+	/// </summary>
+	public ClosingCard Detail;
+
+	void Awake()
+	{
+		GetComponent<Button>().onClick.AddListener(Click);
+	}
+
+	public override void SetData(RowDataBase Row)
+	{
+		ListCardData lcd = Row as ListCardData;
+		ThisType = lcd.ThisType;
+		ResetData(lcd.ThisCard);
+		SetEnable(!ThisCard.Sold);
+	}
+
+	public void ResetData(StoredCardData card)
+	{
+		ThisCard = card;
+		LblName.text = card.ThisMaster().DispName;
+		GameData.Instance.StartCoroutine(TextureManager.SetImage(CardImage, card.ThisMaster().DispImage, Color.white, null));
+	}
+
+	/// <summary>
+	/// Greys the card out when disabled.
+	/// </summary>
+	public void SetEnable(bool enable)
+	{
+		LblName.color = CardImage.color = enable ? Color.white : Color.grey;
+	}
+
+	public void Click()
+	{
+		if (ThisType == CARD_TYPE.DRAFT)
+		{
+			ThisCard.Sold = !ThisCard.Sold;
+			SetEnable(!ThisCard.Sold);
+			BattlePickDeckManager.Instance.SetLblNum();
+			return;
+		}
+		Detail.gameObject.SetActive(true);
+		Detail.OpenCard(this, true);
+	}
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// One side of a battle.
+/// </summary>
+public class Battler
+{
+	public BattleCardList CardList = new BattleCardList();
+}
