@@ -35,7 +35,10 @@ public static class GameScene
 		Add<MainMenu>(root);
 		Add<CardPackList>(root);
 		Add<LevelLoader>(root).TargetLevel = "battle";
-		Shared[typeof(ClosingCard)] = Add<ClosingCard>(root);
+		var detail = Add<ClosingCard>(root);
+		Shared[typeof(ClosingCard)] = detail;
+		detail.BtnClose.gameObject.AddComponent<BackButtonApplyHandler>();
+		detail.BtnClose.onClick.AddListener(() => detail.gameObject.SetActive(false));
 		Add<BuyPackManager>(root);
 		Add<BattlePickDeckManager>(root);
 		Add<BossAppearPanelManager>(root);
@@ -49,14 +52,61 @@ public static class GameScene
 		}
 		Add<BonusCodeManager>(root);
 		Add<DescPanel>(root);
-		Add<DialogPanel>(root);
+		DialogPanel dialog = Add<DialogPanel>(root);
+		Button(dialog.ToastPanel, "Close").onClick.AddListener(() => dialog.ClickConfirmSelect(true));
+		Button(dialog.ConfirmPanel, "OK").onClick.AddListener(() => dialog.ClickConfirmSelect(true));
+		Button(dialog.ConfirmPanel, "Cancel").onClick.AddListener(() => dialog.ClickConfirmSelect(false));
 		Add<LoadingPanel>(root);
 		foreach (Type screen in new[] { typeof(ClosingCard), typeof(FriendListManager), typeof(BonusCodeManager) })
 		{
 			root.transform.Find(screen.Name).gameObject.SetActive(false);
 		}
+		Parts(new GameObject("Parts"));
 		root.SetActive(true);
 		return root;
+	}
+
+	static Button Button(GameObject parent, string name)
+	{
+		return (Button)Add(parent, name, typeof(Button));
+	}
+
+	/// <summary>
+	/// One object for each small component, with plain values. The hotfix check starts hidden: it asks the
+	/// hotfix server (see WWW_REDIRECT) when shown.
+	/// </summary>
+	static void Parts(GameObject parts)
+	{
+		parts.SetActive(false);
+		Add<Comment>(parts).Body = "Notes for the scene's editors.";
+		Add<SetFontByAsset>(parts);
+		Part<SetTextByLang>(parts, typeof(Text)).key = "WORD_OK";
+		Add<SoundThrower>(parts).key = "gold";
+		Part<TextureFromAsset>(parts, typeof(RawImage)).key = "card_bg";
+		Add<DontDestroy>(parts);
+		Add<MyExampleScript>(parts);
+		Add<CampaignChecker>(parts);
+		Add<DDD2DataTest>(parts);
+		Add<ObvaTro.ScriptSample>(parts);
+		Add<Untouchable>(parts);
+		Part<Gamestrap.GradientEffect>(parts, typeof(Image)).top = new Color(1, 0.8f, 0);
+		Add<FlexTouchBehavior>(parts);
+		Add<LeagueRankRow>(parts).SetData(false);
+		Part<ToggleButtonIcon>(parts).initialState = true;
+		HotfixChecker hotfix = Add<HotfixChecker>(parts);
+		hotfix.TargetVersions = new[] { "1.0" };
+		hotfix.TargetAssets = new[] { "master.json" };
+		hotfix.TargetPlatform = new[] { "android", "ios" };
+		hotfix.gameObject.SetActive(false);
+		parts.SetActive(true);
+	}
+
+	static T Part<T>(GameObject parent, params Type[] others) where T : Component
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.transform.SetParent(parent.transform);
+		foreach (Type t in others) go.AddComponent(t);
+		return go.AddComponent<T>();
 	}
 
 	public static T Add<T>(GameObject parent) where T : Component
@@ -78,17 +128,15 @@ public static class GameScene
 	/// </summary>
 	static GameObject Prefab<T>(GameObject prefabs, params Type[] others) where T : Component
 	{
-		var go = new GameObject(typeof(T).Name);
-		go.transform.SetParent(prefabs.transform);
-		foreach (Type t in others) go.AddComponent(t);
-		Wire(go.AddComponent<T>());
-		return go;
+		T row = Part<T>(prefabs, others);
+		Wire(row);
+		return row.gameObject;
 	}
 
 	/// <summary>
 	/// Points each unset public field at a shared scene object of its type, or at a new child named after the field
 	/// (UI parts and sub-grids). GameObjects (panels) start hidden, but for a grid's row area; the fields that follow
-	/// one go inside it.
+	/// a panel go inside it.
 	/// </summary>
 	public static void Wire(Component c)
 	{
@@ -108,7 +156,7 @@ public static class GameScene
 				go.transform.SetParent(c.transform);
 				go.SetActive(f.Name == "GridList");
 				f.SetValue(c, go);
-				holder = go.transform;
+				if (!f.Name.StartsWith("Btn")) holder = go.transform;
 			}
 			else if ((t.Namespace == "UnityEngine.UI" || t == typeof(RectTransform) || typeof(GridPanelBase).IsAssignableFrom(t)) && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
 			{

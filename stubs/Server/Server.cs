@@ -27,6 +27,15 @@ public class Server
 	HttpListener listener;
 	Thread thread;
 
+	/// <summary>`dotnet run -- [port] [hotfix-folder]`: serves until killed.</summary>
+	public static void Main(string[] args)
+	{
+		var server = new Server(args.Length > 0 ? int.Parse(args[0]) : 8780, args.Length > 1 ? args[1] : "./hotfix");
+		server.Start();
+		Console.WriteLine("Listening on http://localhost:" + server.Port + "/ (hotfix folder " + server.HotfixFolder + ")");
+		Thread.Sleep(Timeout.Infinite);
+	}
+
 	public Server(int port, string hotfixFolder)
 	{
 		Port = port;
