@@ -85,7 +85,8 @@ namespace UnityEngine
 				{
 					if (g.activeInHierarchy) Deactivate(g.transform);
 					foreach (Transform t in Tree(g.transform)) Kill(t.gameObject);
-					g.transform.SetParent(null);
+					if (!(g.transform.parent_ is null)) g.transform.parent_.children.Remove(g.transform);
+					g.transform.parent_ = null;
 				}
 				else if (o is Component c)
 				{
@@ -142,15 +143,13 @@ namespace UnityEngine
 		// OnDisable for each script that has just gone inactive; their coroutines stop, as in Unity.
 		internal static void Deactivate(Transform root)
 		{
-			foreach (Transform t in Tree(root).ToList())
+			foreach (Behaviour b in root.gameObject.components.OfType<Behaviour>().ToList())
 			{
-				if (!t.gameObject.activeSelf && t != root) continue;
-				foreach (Behaviour b in t.gameObject.components.OfType<Behaviour>().ToList())
-				{
-					foreach (Coroutine co in coroutines.Where(x => x.owner == (object)b)) co.done = true;
-					if (b.awoken && b.enabled_) Send(b, "OnDisable");
-				}
+				foreach (Coroutine co in coroutines.Where(x => x.owner == (object)b)) co.done = true;
+				if (b.awoken && b.enabled_) Send(b, "OnDisable");
 			}
+			foreach (Transform t in root.children.ToList())
+				if (t.gameObject.activeSelf) Deactivate(t);
 		}
 
 		/// <summary>Calls the most-derived method of that name, whatever its access; exceptions are logged, as Unity does.</summary>
