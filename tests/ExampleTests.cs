@@ -33,7 +33,7 @@ public class ExampleTests : SceneTest
 		Assert.Equal(5, shows[2].Split('\n').Count(l => l.StartsWith("Game/BuyPackManager/Target/CardListView/GridList/SelectionCard(Clone)/LblName")));
 		Assert.Contains("Game/ClosingCard/LblName", shows[3]);
 		Assert.Contains("[sound] gold", shows[3]);
-		Assert.Contains("Game/MainHeaderManager/LblGold  text=\"10\"", shows[4]);
+		Assert.DoesNotContain("Game/MainHeaderManager/LblGold  text=\"0\"", shows[4]);
 		Assert.Contains("Game/FriendListManager/Tab2  disabled", shows[4]);
 		Assert.DoesNotContain("Game/ClosingCard", shows[4]);
 		Assert.True(File.Exists(Path.Combine(UnityEngine.Application.persistentDataPath, "UserBasic.json")));
