@@ -38,9 +38,12 @@ public class PanelTests : GameTest
 	[Fact]
 	public void Grid()
 	{
-		var g = GameScene.Add<GridPanelBase>(new GameObject("p"));
-		g.RowPrefab.AddComponent<SampleGridRow>();
+		var g = Make<GridPanelBase>();
+		g.RowPrefab = new GameObject("row");
+		g.RowPrefab.SetActive(false);
 		g.RowPrefab.AddComponent<Image>();
+		g.RowPrefab.AddComponent<SampleGridRow>();
+		g.GridList = new GameObject("rows");
 		var rows = g.GridList.transform;
 		g.SetData(Enumerable.Range(0, 4).Select(i => new RowDataBase()).ToList());
 		Frames(1);
