@@ -83,13 +83,15 @@ public static class Program
 	static GameObject Find(string path)
 	{
 		string[] parts = path.Split('/');
-		Transform t = Engine.Roots.First(g => g.name == parts[0]).transform;
+		GameObject root = Engine.Roots.FirstOrDefault(g => g.name == parts[0]);
+		Transform t = root == null ? null : root.transform;
 		foreach (string p in parts.Skip(1))
 		{
 			int n;
-			t = int.TryParse(p, out n) ? t.GetChild(n) : t.Find(p);
-			if (t == null) throw new ArgumentException("no object " + path);
+			if (t == null) break;
+			t = !int.TryParse(p, out n) ? t.Find(p) : n < t.childCount ? t.GetChild(n) : null;
 		}
+		if (t == null) throw new ArgumentException("no object " + path);
 		return t.gameObject;
 	}
 
