@@ -12,7 +12,11 @@ public class BattleController : Singleton<BattleController>
 
 	public string DungeonEasyName
 	{
-		get { return ThisDungeon != null ? ThisDungeon.DispName : string.Empty; }
+		get
+		{
+			DungeonMaster dm = ThisDungeon;
+			return dm != null ? dm.DispName : string.Empty;
+		}
 	}
 
 	/// <summary>

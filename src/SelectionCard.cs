@@ -46,8 +46,9 @@ public class SelectionCard : GridRowBase
 	public void ResetData(StoredCardData card)
 	{
 		ThisCard = card;
-		LblName.text = card.ThisMaster().DispName;
-		GameData.Instance.StartCoroutine(TextureManager.SetImage(CardImage, card.ThisMaster().DispImage, Color.white, null));
+		CardMaster cm = card.ThisMaster();
+		LblName.text = cm.DispName;
+		GameData.Instance.StartCoroutine(TextureManager.SetImage(CardImage, cm.DispImage, Color.white, null));
 	}
 
 	/// <summary>
