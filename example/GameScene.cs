@@ -37,6 +37,7 @@ public static class GameScene
 		Add<LevelLoader>(root).TargetLevel = "battle";
 		var detail = Add<ClosingCard>(root);
 		Shared[typeof(ClosingCard)] = detail;
+		detail.BtnClose.transform.SetParent(detail.transform);
 		detail.BtnClose.gameObject.AddComponent<BackButtonApplyHandler>();
 		detail.BtnClose.onClick.AddListener(() => detail.gameObject.SetActive(false));
 		Add<BuyPackManager>(root);

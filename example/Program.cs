@@ -105,7 +105,8 @@ public static class Program
 			if (m == null) continue;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
-			m.Invoke(c, values);
+			object result = m.Invoke(c, values);
+			if (m.ReturnType != typeof(void)) Console.WriteLine(result == null || result is IConvertible ? result : LitJson.JsonMapper.ToJson(result));
 			return;
 		}
 		throw new ArgumentException("no method " + a[0] + " on " + go.name);

@@ -89,18 +89,21 @@ public class ClosingCard : MonoBehaviour
 					if(!UserData.Instance.EnoughFame(UserData.FAME_COST_ADD_AROUSAL))
 					{
 						DialogPanel.OpenToast(LangManager.GetString("TEXT_COST_LACK_FAME"));
+						UserData.Instance.ResetTempCurrency();
 						return;
 					}
 				
 					if(!UserData.Instance.EnoughGold(TargetCard.ThisCard.AddArousalPrice()))
 					{
 						DialogPanel.OpenToast(LangManager.GetString("TEXT_COST_LACK_GOLD"));
+						UserData.Instance.ResetTempCurrency();
 						return;
 					}
 
 					if(!UserData.Instance.EnoughArousalStone(TargetCard.ThisCard.ThisMaster().Rarity))
 					{
 						DialogPanel.OpenToast(LangManager.GetString("TEXT_COST_LACK_AROUSAL"));
+						UserData.Instance.ResetTempCurrency();
 						return;
 					}
 

@@ -39,6 +39,7 @@ public class GameData : Singleton<GameData>
 		if (!ud.LoadUser())
 		{
 			ThisIsFirstLaunch = true;
+			ud.SetInitAllStored();
 			ud.Init();
 		}
 		ud.AfterLoad();

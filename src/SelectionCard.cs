@@ -38,6 +38,11 @@ public class SelectionCard : GridRowBase
 	public override void SetData(RowDataBase Row)
 	{
 		ListCardData lcd = Row as ListCardData;
+		if (lcd == null)
+		{
+			Destroy(this.gameObject);
+			return;
+		}
 		ThisType = lcd.ThisType;
 		ResetData(lcd.ThisCard);
 		SetEnable(!ThisCard.Sold);
@@ -69,6 +74,6 @@ public class SelectionCard : GridRowBase
 			return;
 		}
 		Detail.gameObject.SetActive(true);
-		Detail.OpenCard(this, true);
+		Detail.OpenCard(this, !ThisCard.Sold);
 	}
 }

@@ -57,6 +57,11 @@ public class CoreTests : GameTest
 		U.SaveTotalImmediately();
 		Relaunch();
 		Eq((true, 0.0, false), (First, U.CurrentGold, id == B.LoginID));
+		U.GainGold(3);
+		U.SaveTotalImmediately();
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "UserCards.json"), "{");
+		Relaunch();
+		Eq((true, 0.0, "Default Deck", "D01"), (First, U.CurrentGold, U.DeckData.Decks.Single().DeckName, B.AvailableDungeons.Single()));
 		U.SaveTotalImmediately(); U.SaveBasic(); U.DeleteAllSaveData();
 		Engine.Quit();
 		Relaunch();

@@ -53,6 +53,10 @@ public class PanelTests : GameTest
 		var b = rows.childCount;
 		Frames(5);
 		Eq((2, 2, 3), (a, b, rows.childCount));
+		var cards = GameObject.FindObjectOfType<BuyPackManager>().CardListView;
+		cards.SetSample();
+		Frames(6);
+		Eq(0, cards.GridList.transform.childCount);
 	}
 
 	[Fact]

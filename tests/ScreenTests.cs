@@ -217,6 +217,8 @@ public class ScreenTests : SceneTest
 		var lbl = Find("BuyPackManager/Target/CardListView/LblNum").GetComponent<Text>();
 		Assert.Equal((cm.SellPrice, cm.SellPrice.ToString("N0"), true, Color.grey, "16", false, 0.0),
 			(U.CurrentGold, MainHeaderManager.Instance.LblGold.text, card.Sold, rows[0].LblName.color, lbl.text, cc.gameObject.activeSelf, U.CurrentArousalStone));
+		rows[0].GetComponent<Button>().onClick.Invoke();
+		Assert.False(cc.BtnSell.activeSelf);
 	}
 
 	[Fact]
@@ -228,19 +230,20 @@ public class ScreenTests : SceneTest
 		var card = row.ThisCard;
 		CardMaster cm = card.ThisMaster();
 		var cc = Find("ClosingCard").GetComponent<ClosingCard>();
-		string Awaken()
+		(string, double) Awaken()
 		{
 			D.Toast2Body.text = "";
 			row.GetComponent<Button>().onClick.Invoke();
 			cc.ClickAddArousal();
 			D.ClickConfirmSelect(true);
-			return D.Toast2Body.text;
+			return (D.Toast2Body.text, U.TempGoldAdd + U.TempFameAdd);
 		}
-		Assert.Equal(L("TEXT_COST_LACK_FAME"), Awaken());
+		Assert.Equal((L("TEXT_COST_LACK_FAME"), 0.0), Awaken());
+		Assert.Contains(cm.Rarity + " awaken stones", D.ConfirmBody.text);
 		U.GainFame(100);
-		Assert.Equal(L("TEXT_COST_LACK_GOLD"), Awaken());
+		Assert.Equal((L("TEXT_COST_LACK_GOLD"), 0.0), Awaken());
 		U.GainGold(cm.ArousalPrice);
-		Assert.Equal(L("TEXT_COST_LACK_AROUSAL"), Awaken());
+		Assert.Equal((L("TEXT_COST_LACK_AROUSAL"), 0.0), Awaken());
 		Assert.False(card.Awaken);
 		U.GainArousalStone(cm.Rarity);
 		Awaken();
@@ -248,6 +251,7 @@ public class ScreenTests : SceneTest
 		row.GetComponent<Button>().onClick.Invoke();
 		Assert.True(cc.AwakenFlash.activeSelf);
 		cc.ClickSell();
+		Assert.Contains(cm.Rarity + " awaken stones", D.ConfirmBody.text);
 		D.ClickConfirmSelect(true);
 		Assert.Equal(((double)cm.Rarity, cm.SellPrice), (U.CurrentArousalStone, U.CurrentGold));
 	}
