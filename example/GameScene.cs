@@ -37,7 +37,6 @@ public static class GameScene
 		Add<LevelLoader>(root).TargetLevel = "battle";
 		var detail = Add<ClosingCard>(root);
 		Shared[typeof(ClosingCard)] = detail;
-		detail.BtnClose.transform.SetParent(detail.transform);
 		detail.BtnClose.gameObject.AddComponent<BackButtonApplyHandler>();
 		detail.BtnClose.onClick.AddListener(() => detail.gameObject.SetActive(false));
 		Add<BuyPackManager>(root);
@@ -137,7 +136,7 @@ public static class GameScene
 	/// <summary>
 	/// Points each unset public field at a shared scene object of its type, or at a new child named after the field
 	/// (UI parts and sub-grids). GameObjects (panels) start hidden, but for a grid's row area; the fields that follow
-	/// a panel go inside it.
+	/// a panel go inside it, but for buttons (Btn…), which stay on the component's own object.
 	/// </summary>
 	public static void Wire(Component c)
 	{
@@ -161,7 +160,7 @@ public static class GameScene
 			}
 			else if ((t.Namespace == "UnityEngine.UI" || t == typeof(RectTransform) || typeof(GridPanelBase).IsAssignableFrom(t)) && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
 			{
-				f.SetValue(c, Add(holder.gameObject, f.Name, t));
+				f.SetValue(c, Add(f.Name.StartsWith("Btn") ? c.gameObject : holder.gameObject, f.Name, t));
 			}
 		}
 	}
