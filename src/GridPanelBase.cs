@@ -56,7 +56,7 @@ public class GridPanelBase : MonoBehaviour
 		int ThisRunningToken = RunningToken = UnityEngine.Random.Range (0, 100000000); 
 
 		foreach (var row in RowList) {
-			if (ThisRunningToken != RunningToken)break;
+			if (ThisRunningToken != RunningToken) yield break;
 			if (!IsDestroy) AddNewRow (row);
 			
 			// 1フレームごとに1行ずつ生成する

@@ -22,8 +22,11 @@ public class HotfixChecker : MonoBehaviour {
 					// The path order is version, then platform, then asset.
 					WWW w = new WWW(string.Format("https://hotfix.example/{0}/{2}/{1}",ver,ass,plt));
 					yield return w;
-					Debug.Log(string.Format("{0} {1} {4} : {2} = {3}",ver, ass,"LAST-MODIFIED",w.responseHeaders["LAST-MODIFIED"],plt));
-					System.DateTime last = System.DateTime.Parse(w.responseHeaders["LAST-MODIFIED"]);
+					string modified;
+					w.responseHeaders.TryGetValue("LAST-MODIFIED", out modified);
+					Debug.Log(string.Format("{0} {1} {4} : {2} = {3}",ver, ass,"LAST-MODIFIED",modified,plt));
+					if (modified == null) continue;
+					System.DateTime last = System.DateTime.Parse(modified);
 					// Warns in red when the file was last modified more than one hour before local
 					// now.
 					if (last < System.DateTime.Now.AddHours(-1))

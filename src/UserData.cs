@@ -945,7 +945,7 @@ public class UserData : Singleton<UserData>
 			CardMaster select = singles[rarity][product];
             ret.Add(PublishGainedCard(select.ID, false, 1));
         }
-        ret.Sort((StoredCardData a, StoredCardData b) => {return UnityEngine.Random.Range(-1, 2);});
+        ret = ret.OrderBy((StoredCardData c) => {return UnityEngine.Random.Range(0f, 1f);}).ToList();
 		singles.Clear();
 		singles = null;
         return ret;
@@ -1350,7 +1350,7 @@ public class UserData : Singleton<UserData>
 				{
 					if(i < 4)
 					{
-						AddDungeonList(GetDailyDungeon().Skip(i+1).FirstOrDefault().ID);
+						AddDungeonList(GetDailyDungeon().Skip(i).FirstOrDefault().ID);
 					}
 				}
 			}
@@ -1464,7 +1464,7 @@ public class UserData : Singleton<UserData>
 		int seed = thisdate.Year*365 + thisdate.Month*31 + thisdate.Day;
 		System.Random rand = new System.Random(seed);
 		List<DungeonMaster> list = Masters.GetByCond<DungeonMaster>((DungeonMaster m) => { return !m.EasyOnly && !m.Challenge && m.ForRandom; } );
-		list.Sort((DungeonMaster a, DungeonMaster b) => { return rand.Next(-1,2); } );
+		list = list.OrderBy((DungeonMaster m) => { return rand.Next(); } ).ToList();
 		return list;
 	}
 	#endregion
@@ -1516,7 +1516,7 @@ public class UserData : Singleton<UserData>
 	public void ReduceTimerSoul(int val)
 	{
 		if(BonusPoint >= 5) BonusPoint = 5;
-		BasicData.BonusDate = BasicData.BonusDate.AddSeconds(BONUS_CHARGE_SEC);
+		BasicData.BonusDate = BasicData.BonusDate.AddSeconds(BONUS_CHARGE_SEC * val);
 		if(BonusPoint < 0) BonusPoint = 0;
 	}
 

@@ -48,11 +48,12 @@ public class PanelTests : GameTest
 		g.SetData(Enumerable.Range(0, 4).Select(i => new RowDataBase()).ToList());
 		Frames(1);
 		var a = rows.childCount;
+		LoadingPanel.Open("");
 		g.SetSample();
 		Frames(1);
-		var b = rows.childCount;
+		var b = (rows.childCount, Loading.activeSelf);
 		Frames(5);
-		Eq((2, 2, 3), (a, b, rows.childCount));
+		Eq((2, (2, true), 3, false), (a, b, rows.childCount, Loading.activeSelf));
 		var cards = GameObject.FindObjectOfType<BuyPackManager>().CardListView;
 		cards.SetSample();
 		Frames(6);
@@ -143,7 +144,7 @@ public class PanelTests : GameTest
 		s.Start();
 		Environment.SetEnvironmentVariable("WWW_REDIRECT", "https://hotfix.example/=http://127.0.0.1:" + s.Port + "/hotfix/");
 		var h = Off().AddComponent<HotfixChecker>();
-		(h.TargetVersions, h.TargetAssets, h.TargetPlatform) = (new[] { "1" }, new[] { "a", "b" }, new[] { "i" });
+		(h.TargetVersions, h.TargetAssets, h.TargetPlatform) = (new[] { "1" }, new[] { "x", "a", "b" }, new[] { "i" });
 		string o = Out(() => h.gameObject.SetActive(true), x => x.Contains("1 b i : L"));
 		s.Stop();
 		Environment.SetEnvironmentVariable("WWW_REDIRECT", null);

@@ -112,7 +112,7 @@ public class UserDataTests : GameTest
 		U.ClearDungeon(DungeonMaster.GetByID("D01"), 0);
 		Eq(("D01D02" + bonus, "Q01", 100.0, -1), (Ids(a), Ids(B.ClearedMainQuests), B.StockedMails[0].Gold, B.ClearedDifficulty));
 		U.ClearDungeon(DungeonMaster.GetByID("D02"), 0);
-		Eq(("D01D02D08D09" + bonus, true, 0, "D01-0D02-0"), (Ids(a.Where(x => x != a[2])), DungeonMaster.GetByID(a[2]).ForRandom, B.ClearedDifficulty, Ids(B.ClearedDungeonDiffs)));
+		Eq(("D01D02D08D09" + bonus, d[0].ID, 0, "D01-0D02-0"), (Ids(a.Where(x => x != a[2])), a[2], B.ClearedDifficulty, Ids(B.ClearedDungeonDiffs)));
 		B.ClearedDifficulty = 1;
 		U.ResetDungeonList();
 		Eq(Ids(new[] { "D01", "D02", d[0].ID, d[1].ID, "D09", "D11", bonus }.Order()), Ids(a));
