@@ -14,7 +14,7 @@ public class BattlePickDeckManager : Singleton<BattlePickDeckManager> {
 	UnityAction<bool> OnFinishPanel;
 
 	public static BattlePickDeckManager Instance {
-		get { return Singleton<BattlePickDeckManager>.mInstance as BattlePickDeckManager; }
+		get { return Singleton<BattlePickDeckManager>.mInstance; }
 		set { Singleton<BattlePickDeckManager>.mInstance = value; }
 	}
 

@@ -31,7 +31,7 @@ public class BossAppearPanelManager : Singleton<BossAppearPanelManager> {
 	UnityAction<bool> OnClose;
 
 	public static BossAppearPanelManager Instance {
-		get { return Singleton<BossAppearPanelManager>.mInstance as BossAppearPanelManager; }
+		get { return Singleton<BossAppearPanelManager>.mInstance; }
 		set { Singleton<BossAppearPanelManager>.mInstance = value; }
 	}
 
@@ -57,15 +57,15 @@ public class BossAppearPanelManager : Singleton<BossAppearPanelManager> {
 		iTween.ValueTo(Instance.gameObject, 
 		                       iTween.Hash(
 		                       "from", 0.1f,
-		                       "to" , (float)80,
+		                       "to" , 80f,
 		                       "time" , 0.6f,
 		                       "easetype", iTween.EaseType.easeOutQuart,
 		                       "onupdate", "SetSizeY"));
 
 		iTween.ValueTo(Instance.gameObject, 
 		                       iTween.Hash(
-		                       "from", (float)500,
-		                       "to" , (float)0,
+		                       "from", 500f,
+		                       "to" , 0f,
 		                       "time" , 1.5f,
 		                       "easetype", iTween.EaseType.easeOutQuart,
 		                       "onupdate", "SetLblX"));
@@ -74,8 +74,8 @@ public class BossAppearPanelManager : Singleton<BossAppearPanelManager> {
 		// below.
 		iTween.ValueTo(Instance.gameObject, 
 		                       iTween.Hash(
-		                       "from", (float)0,
-		                       "to" , (float)-500,
+		                       "from", 0f,
+		                       "to" , -500f,
 		                       "time" , 1.5f,
 		                       "delay", 1.5f,
 		                       "easetype", iTween.EaseType.easeInQuart,
@@ -133,7 +133,7 @@ public class BossAppearPanelManager : Singleton<BossAppearPanelManager> {
 		iTween.ValueTo(Instance.gameObject, 
 		                       iTween.Hash(
 		                       "from", 0.1f,
-		                       "to" , (float)80,
+		                       "to" , 80f,
 		                       "time" , 0.6f,
 		                       "easetype", iTween.EaseType.easeOutQuart,
 		                       "onupdate", "SetDSSizeY"));
@@ -141,8 +141,8 @@ public class BossAppearPanelManager : Singleton<BossAppearPanelManager> {
 		// The background drifts for 5 s, longer than the 3 s wait, and keeps moving after it.
 		iTween.ValueTo(Instance.gameObject, 
 		                       iTween.Hash(
-		                       "from", (float)-20,
-		                       "to" , (float)20,
+		                       "from", -20f,
+		                       "to" , 20f,
 		                       "time" , 5f,
 		                       "easetype", iTween.EaseType.easeOutQuart,
 		                       "onupdate", "SetDSBGPosX"));
@@ -150,8 +150,8 @@ public class BossAppearPanelManager : Singleton<BossAppearPanelManager> {
 		// The label stops at x = -50, still on screen, instead of leaving as in the boss intro.
 		iTween.ValueTo(Instance.gameObject, 
 		                       iTween.Hash(
-		                       "from", (float)500,
-		                       "to" , (float)-50,
+		                       "from", 500f,
+		                       "to" , -50f,
 		                       "time" , 1.5f,
 		                       "easetype", iTween.EaseType.easeOutQuart,
 		                       "onupdate", "SetDSLblX"));

@@ -36,7 +36,7 @@ public class DialogPanel : Singleton<DialogPanel>
 	{
 		get
 		{
-			return (DialogPanel)mInstance;
+			return mInstance;
 		}
 		set
 		{

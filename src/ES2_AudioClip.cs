@@ -31,7 +31,7 @@ public sealed class ES2_AudioClip : ES2Type
 		AudioClip clip = null;
         string name = string.Empty;
         int samples = 0, channels=0, frequency=0;
-        int count = (int)reader.reader.ReadByte();
+        int count = reader.reader.ReadByte();
         // Fields are read in order; with a count under 5 no clip is built and null is returned.
         for (int i = 0; i < count; i++) {
             switch(i) {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class FriendListManager : Singleton<FriendListManager> {
 	public static FriendListManager Instance{
 		get{
-			return (FriendListManager)mInstance;
+			return mInstance;
 		}
 		 set{
 			mInstance = value;

@@ -26,7 +26,7 @@ public class LoadingPanel : Singleton<LoadingPanel> {
 	{
 		get 
 		{ 
-			return (LoadingPanel)mInstance; 
+			return mInstance;
 		}
 		set { mInstance = value; }
 	}

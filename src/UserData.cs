@@ -45,7 +45,7 @@ public class UserData : Singleton<UserData>
 	#region Total User's Singleton Data
 	public static UserData Instance 
 	{ 
-		get { return (UserData)mInstance; }
+		get { return mInstance; }
 		set { mInstance = value; }
 	}
 	#endregion
