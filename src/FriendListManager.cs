@@ -38,9 +38,8 @@ public class FriendListManager : Singleton<FriendListManager> {
 	public void ResetList(int Category) {
 		list.ResetList(Category);
 		for(int i = 0; i < BtnTabs.Length; i++){
-			Button tmp = BtnTabs[i];
 			// Only the selected tab's button is disabled; the others stay clickable.
-			tmp.interactable = (Category != i);
+			BtnTabs[i].interactable = (Category != i);
 		}
 	}
 	

@@ -7,12 +7,10 @@ public class LeagueRankRow : MonoBehaviour {
 	public Text Lbl;
 	public void SetData(bool val)
 	{
-		Text tmp = Lbl;
-		RawImage tmp2 = Icon;
 		// White when true, grey when false; the label and icon always match.
 		Color c = val ?Color.white:Color.grey;
 		
-		tmp.color = c;
-		tmp2.color = c;
+		Lbl.color = c;
+		Icon.color = c;
 	}
 }

@@ -728,13 +728,11 @@ public class UserData : Singleton<UserData>
 	{
 		List<string> dupped_check = new List<string>();
 		List<StoredCardData> list = new List<StoredCardData>();
-        var temp_list = CardData.PossCards.Where((StoredCardData c) => { return c.Sold == false && c.Protected == false && c.Awaken == false; });
-        var sames = temp_list.ToList();
+        var sames = CardData.PossCards.Where((StoredCardData c) => { return c.Sold == false && c.Protected == false && c.Awaken == false; }).ToList();
 		sames = sames.OrderBy((StoredCardData c) => {return IsIncludedInAnyDeck(c) ? 0 : 1;}).ToList();
         foreach (var cd in sames)
         {
-        	double limit = SAME_CARD_POSS_MAX; 
-			if(dupped_check.Where((string id) => { return id == cd.CardID; }).Count() >= limit)
+			if(dupped_check.Where((string id) => { return id == cd.CardID; }).Count() >= SAME_CARD_POSS_MAX)
 			{
 				if(IsIncludedInAnyDeck(cd)) continue;
 				list.Add(cd);
@@ -775,8 +773,7 @@ public class UserData : Singleton<UserData>
         var cs = dict_list.OrderByDescending((CardMaster m) => { return m.Order; });
         foreach (var c in cs)
 		{
-			StoredCardData System = StoredCardData.NewInstance(c.ID);
-			list.Add(System);
+			list.Add(StoredCardData.NewInstance(c.ID));
 		}
 		cs.ToList().Clear();
 		cs = null;
@@ -838,9 +835,7 @@ public class UserData : Singleton<UserData>
 		List<CardAwakenMaster> list = Masters.GetAll<CardAwakenMaster>();
 		int arousalSeed = GetArousalSeedStock() + scd.ThisMaster().Order;
 		System.Random r = new System.Random(arousalSeed);
-        int seed = r.Next(0, list.Count);
-		CardAwakenMaster cam = list[seed];
-		string alID = cam.ID;
+		CardAwakenMaster cam = list[r.Next(0, list.Count)];
 		int level = 1;
 		int lvRnd = r.Next(0, 100);
 		if(lvRnd < 10) level = 3;
@@ -854,7 +849,7 @@ public class UserData : Singleton<UserData>
 			level = 3;
 		}
 		scd.Awaken = true;
-		scd.AwakeID = alID;
+		scd.AwakeID = cam.ID;
 		scd.AwakenLevel = level;
 		foreach(StoredDeckSet sds in DeckData.Decks)
 		{
