@@ -7,7 +7,7 @@ public class BonusCodeManager : MonoBehaviour {
 	/// Used both as the PlayerPrefs key holding the received code and as the ranking name posted to
 	/// the server.
 	/// </summary>
-	public const string PLAYER_PREF_SEND_DDFFE = "BonusCode-Old2";
+	public const string PLAYER_PREF_BONUS_CODE = "BonusCode-Old2";
 
 	public void OpenWindow() {
 		SetIPFCode();
@@ -17,13 +17,13 @@ public class BonusCodeManager : MonoBehaviour {
 	public void SetIPFCode() {
 		// Empty until a code has been stored.
 		IPFCode.text = 
-			(PlayerPrefs.HasKey(PLAYER_PREF_SEND_DDFFE)) 
-			? PlayerPrefs.GetString(PLAYER_PREF_SEND_DDFFE) : string.Empty;
+			(PlayerPrefs.HasKey(PLAYER_PREF_BONUS_CODE)) 
+			? PlayerPrefs.GetString(PLAYER_PREF_BONUS_CODE) : string.Empty;
 	}
 
 	public void OnClickGainCode() {
 		// すでにコードをゲットしている場合は何もしなくていいか
-		if (PlayerPrefs.HasKey(PLAYER_PREF_SEND_DDFFE)) {
+		if (PlayerPrefs.HasKey(PLAYER_PREF_BONUS_CODE)) {
 			DialogPanel.OpenDialog(LangManager.GetString("TEXT_BONUSCODE_ALREADY"));
 			return;
 		}
@@ -49,10 +49,10 @@ public class BonusCodeManager : MonoBehaviour {
 
 				// データを送る
 				EndpointManager.PostRanking(
-					PLAYER_PREF_SEND_DDFFE, 0f, LitJson.JsonMapper.ToJson(sd),
-						delegate(bool xErrFlag, string xResultJson) {
+					PLAYER_PREF_BONUS_CODE, 0f, LitJson.JsonMapper.ToJson(sd),
+						delegate(bool xSuccess, string xResultJson) {
 						// 失敗した場合
-						if (!xErrFlag) {
+						if (!xSuccess) {
 							LoadingPanel.Close();
 							DialogPanel.OpenDialog(LangManager.GetString("TEXT_BONUSCODE_ERROR"));
 							return;
@@ -63,7 +63,7 @@ public class BonusCodeManager : MonoBehaviour {
 							LitJson.JsonMapper.ToObject<BonusCodeManager.RankingPostResultJson>(xResultJson);
 						
 						// 保存する
-						PlayerPrefs.SetString(BonusCodeManager.PLAYER_PREF_SEND_DDFFE, result.data);
+						PlayerPrefs.SetString(BonusCodeManager.PLAYER_PREF_BONUS_CODE, result.data);
 						
 						// データ更新
 						SetIPFCode();

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class DialogPanel : Singleton<DialogPanel>
 {
-	[Header("Confirm")]
+	[Header("Toast")]
 	public GameObject Toast2Panel;
 	public Text Toast2Body;
 	public Image Toast2BG;
@@ -106,7 +106,7 @@ public class DialogPanel : Singleton<DialogPanel>
 	}
 
 	/// <summary>
-	/// Ises the confirm.
+	/// Opens the confirm.
 	/// </summary>
 	/// <param name="body">Body.</param>
 	/// <param name="ok">Ok.</param>

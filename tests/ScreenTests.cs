@@ -100,9 +100,9 @@ public class ScreenTests : SceneTest
 		var entry = s.Ranking.Single();
 		JsonElement body = JsonDocument.Parse(entry.Value).RootElement;
 		JsonElement data = JsonDocument.Parse(body.GetProperty("data").GetString()).RootElement;
-		Assert.Equal((BonusCodeManager.PLAYER_PREF_SEND_DDFFE, U.BasicData.LoginID, 1234.0, 56.0),
+		Assert.Equal((BonusCodeManager.PLAYER_PREF_BONUS_CODE, U.BasicData.LoginID, 1234.0, 56.0),
 			(body.GetProperty("name").GetString(), data.GetProperty("OriginalUserKey").GetString(), data.GetProperty("BestScore").GetDouble(), data.GetProperty("Purchased").GetDouble()));
-		Assert.Equal((entry.Key, entry.Key, false), (b.IPFCode.text, PlayerPrefs.GetString(BonusCodeManager.PLAYER_PREF_SEND_DDFFE), LoadingPanel.Instance.panel.activeSelf));
+		Assert.Equal((entry.Key, entry.Key, false), (b.IPFCode.text, PlayerPrefs.GetString(BonusCodeManager.PLAYER_PREF_BONUS_CODE), LoadingPanel.Instance.panel.activeSelf));
 		Assert.Equal(L("TEXT_BONUSCODE_FINISH"), D.ToastBody.text);
 		b.OnClickGainCode();
 		Assert.Equal((L("TEXT_BONUSCODE_ALREADY"), false), (D.ToastBody.text, D.ConfirmPanel.activeSelf));
@@ -125,7 +125,7 @@ public class ScreenTests : SceneTest
 		D.ClickConfirmSelect(true);
 		Until(() => D.ToastPanel.activeSelf);
 		Assert.Equal((L("TEXT_BONUSCODE_ERROR"), false, ""), (D.ToastBody.text, LoadingPanel.Instance.panel.activeSelf, b.IPFCode.text));
-		Assert.False(PlayerPrefs.HasKey(BonusCodeManager.PLAYER_PREF_SEND_DDFFE));
+		Assert.False(PlayerPrefs.HasKey(BonusCodeManager.PLAYER_PREF_BONUS_CODE));
 	}
 
 	[Fact]
