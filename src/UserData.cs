@@ -1510,7 +1510,7 @@ public class UserData : Singleton<UserData>
 
 	public void ReduceTimerSoul(int val)
 	{
-		if(BonusPoint >= 5) BonusPoint = 5;
+		if(BonusPoint >= BONUS_MAX) BonusPoint = (int)BONUS_MAX;
 		BasicData.BonusDate = BasicData.BonusDate.AddSeconds(BONUS_CHARGE_SEC * val);
 		if(BonusPoint < 0) BonusPoint = 0;
 	}
