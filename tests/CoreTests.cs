@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Threading;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -17,14 +16,6 @@ public abstract class GameTest : SceneTest
 	protected static UserStoredBasic B => U.BasicData;
 	protected static bool First => GameData.Instance.ThisIsFirstLaunch;
 	protected static void Eq<T>(T a, T b) => Assert.Equal(a, b);
-	protected static void Until(Func<bool> f) { for (int i = 0; i < 300 && !f(); i++) { Engine.Step(0.1f); Thread.Sleep(10); } }
-	protected static string Out(Action a, Func<string, bool> done = null)
-	{
-		var o = Console.Out; var w = new StringWriter();
-		Console.SetOut(w);
-		try { a(); if (done != null) Until(() => done(w + "")); } finally { Console.SetOut(o); }
-		return w + "";
-	}
 }
 
 public class CoreTests : GameTest
@@ -130,7 +121,6 @@ public class CoreTests : GameTest
 public class NetworkTests : GameTest, IDisposable
 {
 	readonly Server S = Serve();
-	static Server Serve() { var s = new Server(0, "."); s.Start(); EndpointManager.ServerURL = "http://127.0.0.1:" + s.Port + "/"; return s; }
 	public void Dispose() => S.Stop();
 
 	[Fact]

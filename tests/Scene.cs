@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -24,4 +25,19 @@ public abstract class SceneTest
 	{
 		for (int i = 0; i < count; i++) Engine.Step(deltaTime);
 	}
+
+	/// <summary>Runs frames, with real time for the server's answers, until done or 30 s of game time.</summary>
+	protected static void Until(Func<bool> done) { for (int i = 0; i < 300 && !done(); i++) { Engine.Step(0.1f); Thread.Sleep(10); } }
+
+	/// <summary>What the action (and the frames until done, where given) write to the console.</summary>
+	protected static string Out(Action a, Func<string, bool> done = null)
+	{
+		var o = Console.Out; var w = new StringWriter();
+		Console.SetOut(w);
+		try { a(); if (done != null) Until(() => done(w + "")); } finally { Console.SetOut(o); }
+		return w + "";
+	}
+
+	/// <summary>A server stand-in on a free port, with the game pointed at it.</summary>
+	protected static Server Serve() { var s = new Server(0, Path.GetTempPath()); s.Start(); EndpointManager.ServerURL = "http://127.0.0.1:" + s.Port + "/"; return s; }
 }

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,28 +21,6 @@ public class ScreenTests : SceneTest
 	{
 		GameScene.Build();
 		Frames(4);
-	}
-
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 300 && !done(); i++) { Engine.Step(0.1f); Thread.Sleep(10); }
-	}
-
-	static string Out(Action a)
-	{
-		var w = new StringWriter();
-		TextWriter o = Console.Out;
-		Console.SetOut(w);
-		try { a(); } finally { Console.SetOut(o); }
-		return w.ToString();
-	}
-
-	static Server Serve()
-	{
-		var s = new Server(0, Path.GetTempPath());
-		s.Start();
-		EndpointManager.ServerURL = "http://127.0.0.1:" + s.Port + "/";
-		return s;
 	}
 
 	static List<SelectionCard> BuyPack()
